@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BedTrigger : MonoBehaviour {
+    public GameObject CameraObject;
+	void OnTriggerEnter (Collider other) {
+        // Entering a bed resets prtimer to a half second below zero before pr takes effect.
+        if (other.tag == "bed") { CameraObject.GetComponent<CameraRig>().prtimer = -0.5f; }
+    }
+    void OnTriggerStay(Collider other) { if (other.tag == "bed") { CameraObject.GetComponent<CameraRig>().pr = true; } }
+    /// <summary>
+    /// Leaving the bed clears both pr and spr so no hiding state lingers.
+    /// </summary>
+    void OnTriggerExit(Collider other) { if (other.tag == "bed") { CameraObject.GetComponent<CameraRig>().pr = false; CameraObject.GetComponent<CameraRig>().spr = false; } }
+}
