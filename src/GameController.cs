@@ -13,11 +13,11 @@ public class GameController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         Tkey -= Time.deltaTime; Tlocked -= Time.deltaTime; Tunlocked -= Time.deltaTime; Thum -= Time.deltaTime; Thide2 -= Time.deltaTime; Texit -= Time.deltaTime;
-        // timerch2 counts up, so a negative value written elsewhere holds ch2 off until it climbs
+        // timerch2 counts up, so a negative value written elsewhere holds ControlsEnabled off until it climbs
         // back past zero.
         timerch2 += Time.deltaTime; timer += Time.deltaTime;
-        if (timerch2 < 0) { MainCamera.GetComponent<CameraRig>().ch2 = false; }
-        else { MainCamera.GetComponent<CameraRig>().ch2 = true; }
+        if (timerch2 < 0) { MainCamera.GetComponent<CameraRig>().ControlsEnabled = false; }
+        else { MainCamera.GetComponent<CameraRig>().ControlsEnabled = true; }
         if (Tkey > 0) { KeyPrompt.SetActive(true); }
         else { KeyPrompt.SetActive(false); }
         if (Tlocked > 0) { Glocked.SetActive(true); }

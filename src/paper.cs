@@ -10,7 +10,7 @@ public class paper : MonoBehaviour {
         if (Input.GetKey(KeyCode.Escape) || Input.GetKey(KeyCode.Space) || Input.GetKey(KeyCode.Return)) { use = false; }
         if (use)
         {
-            // Writes a small negative value each frame, so ch2 stays off while reading and resumes
+            // Writes a small negative value each frame, so ControlsEnabled stays off while reading and resumes
             // within about one frame after.
             MenuObject.GetComponent<GameController>().timerch2 = -Time.deltaTime * 10;
             // Lerp by deltaTime times a rate gives an exponential ease toward the anchor; it
