@@ -30,7 +30,7 @@ namespace UnityEngine
 			touching.Clear();
 			levelToLoad = null;
 			Input.Hold(new KeyCode[0], 0, 0);
-			Input.Hold(new KeyCode[0], 0, 0);
+			Input.before = Input.held;
 			Time.timeScale = 1;
 			Screen.lockCursor = false;
 			Cursor.visible = true;
@@ -58,7 +58,7 @@ namespace UnityEngine
 			doomed.Clear();
 			objects.RemoveAll(o => o.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
-			Input.Hold(Input.held, Input.mouseX, Input.mouseY);
+			Input.before = Input.held;
 			if (levelToLoad is int level)
 			{
 				levelToLoad = null;
