@@ -9,6 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Level {
 	public const int Wall = 8, PlayerLayer = 9, Interact = 10;
+	public const string MotionShader = "Hidden/Post FX/Motion Vectors";
 	public static MaterialFactory Materials;
 	static GameObject menu;
 
@@ -86,7 +87,6 @@ public static class Level {
 		var finalDoor = Door ("FinalDoor", 0, 28, true);
 		var hinge = finalDoor.GetComponent<DoorLock> ();
 		hinge.IsFinalDoor = true;
-		hinge.UsesBothAxes = false;
 		hinge.doska1 = Make ("doska1", 0, 2, 27.8f);
 		hinge.doska2 = Make ("doska2", 0, 3, 27.8f);
 		hinge.doska1.AddComponent<Rigidbody> ().isKinematic = true;
@@ -139,17 +139,18 @@ public static class Level {
 		game.WalkerCharacter = Walker ("Walker", 20, 180, body, camera, hud, doorSound, new[] { new Vector3 (0, 2.5f, 22), new Vector3 (1, 2.5f, 2.5f), new Vector3 (0, 2.5f, -2.5f) });
 		game.WalkerCharacter.GetComponent<WalkerAi> ().enabled = false;
 		game.WalkerCharacter.GetComponent<AudioSource> ().enabled = false;
-		game.WalkerCharacter.AddComponent<BoxCollider> ().size = new Vector3 (1, 4, 1);
-		game.WalkerCharacter.GetComponent<BoxCollider> ().isTrigger = true;
+		var touch = game.WalkerCharacter.AddComponent<BoxCollider> ();
+		touch.size = new Vector3 (1, 4, 1);
+		touch.isTrigger = true;
 		game.SecondWalker = Walker ("SecondWalker", 14, 0, body, camera, hud, doorSound, new[] { new Vector3 (0, 2.5f, 14) });
 		game.SecondWalker.SetActive (false);
 
-		new Shader ("Hidden/Post FX/Motion Vectors");
+		new Shader (MotionShader);
 		Materials = new MaterialFactory ();
 		var wheel = Make ("Wheel", 3, 1, 0);
 		wheel.AddComponent<Rigidbody> ();
 		var wheelRenderer = wheel.AddComponent<MeshRenderer> ();
-		wheelRenderer.material = Materials.Get ("Hidden/Post FX/Motion Vectors");
+		wheelRenderer.material = Materials.Get (MotionShader);
 		var spin = wheel.AddComponent<ExampleWheelController> ();
 		spin.acceleration = 50;
 		spin.motionVectorRenderer = wheelRenderer;
@@ -191,7 +192,7 @@ public static class Level {
 		door.AddComponent<AudioSource> ();
 		var hinge = door.AddComponent<DoorLock> ();
 		hinge.locked = locked;
-		hinge.UsesBothAxes = true;
+		hinge.UsesBothAxes = x != 0;
 		hinge.min = -90;
 		hinge.Sensitivity = 2;
 		hinge.MenuObject = menu;
