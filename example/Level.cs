@@ -136,7 +136,7 @@ public static class Level {
 		var hud = Make ("Hud", 0, 0, 0);
 		var doorSound = Make ("doorS", 0, -10, 0);
 		doorSound.AddComponent<AudioSource> ();
-		game.WalkerCharacter = Walker ("Walker", 20, 180, body, camera, hud, doorSound, new[] { new Vector3 (0, 2.5f, 22), new Vector3 (1, 2.5f, 2.5f), new Vector3 (0, 2.5f, -2.5f) });
+		game.WalkerCharacter = Walker ("Walker", 20, 180, body, camera, hud, doorSound, new[] { new Vector3 (0, 2.5f, 22), new Vector3 (1, 2.5f, 1.5f), new Vector3 (0, 2.5f, -2.5f) });
 		game.WalkerCharacter.GetComponent<WalkerAi> ().enabled = false;
 		game.WalkerCharacter.GetComponent<AudioSource> ().enabled = false;
 		var touch = game.WalkerCharacter.AddComponent<BoxCollider> ();

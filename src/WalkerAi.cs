@@ -80,8 +80,9 @@ public class WalkerAi : MonoBehaviour {
 				gameObject.GetComponent<AudioSource> ().pitch = 1.2f;
 				gameObject.GetComponent<Animator> ().speed = 1.25f;
 			}
-			// Only x and z are compared, and they must match exactly.
-			if (transform.position == new Vector3 (Waypoints [WaypointIndex].position.x, transform.position.y, Waypoints [WaypointIndex].position.z)) {
+			// Only x and z are compared, and the next waypoint is taken within 1 unit, as the agent
+			// may stop a little off it.
+			if (Vector3.Distance (transform.position, new Vector3 (Waypoints [WaypointIndex].position.x, transform.position.y, Waypoints [WaypointIndex].position.z)) < 1f) {
 				WaypointIndex++;
 			}
 			if (WaypointIndex > Waypoints.Length-1) {

@@ -274,6 +274,9 @@ public class Jobs {
 		Until (() => Walker.WaypointIndex == 2);
 		Until (() => Walker.WaypointIndex == 0);
 		Assert.True (Shown ("Player"));
+		// An agent that halts a little short of a waypoint still goes on to the next.
+		Get<NavMeshAgent> ("Walker").stoppingDistance = 0.1f;
+		Until (() => Walker.WaypointIndex == 1);
 	}
 
 	[Fact]

@@ -95,6 +95,7 @@ namespace UnityEngine.AI
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
+		public float stoppingDistance;
 		public Vector3 destination { get; private set; }
 		public bool hasPath { get; private set; }
 
@@ -104,14 +105,14 @@ namespace UnityEngine.AI
 			return hasPath = true;
 		}
 
-		// Each frame, straight toward the destination in x and z, ending exactly on it.
+		// Each frame, straight toward the destination in x and z, ending on it, or stoppingDistance short.
 		void Update()
 		{
 			if (!hasPath) return;
 			var at = transform.position;
 			var way = new Vector3(destination.x - at.x, 0, destination.z - at.z);
-			float step = speed * Time.deltaTime;
-			transform.position = way.magnitude <= step ? new Vector3(destination.x, at.y, destination.z) : at + way.normalized * step;
+			float step = System.MathF.Min(speed * Time.deltaTime, way.magnitude - stoppingDistance);
+			if (step > 0) transform.position = at + way.normalized * step;
 		}
 	}
 }
