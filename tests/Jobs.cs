@@ -129,11 +129,15 @@ public class Jobs {
 
 	static void ClickPadlock () => Play ("W 100", "MouseX=-90 1", "Mouse0 1", "1");
 
+	// At the padlock, sets its code 1 0 0 9: the first dial up once, the last (wrapping round) down once.
+	static void DialTheCode () => Play ("S 1", "1", "W 1", "1", "A 1", "1", "W 1", "1", "D 1");
+
 	[Fact]
 	public void Padlock () {
 		ClickPadlock ();
 		Assert.False (Rig.ControlsEnabled);
-		Play ("S 1", "1", "W 1", "1", "A 1", "1", "W 1", "1", "D 1", "20");
+		DialTheCode ();
+		Play ("20");
 		Assert.True (Get<DoorLock> ("LockDoor").enabled);
 		Assert.True (Get<BoxCollider> ("LockDoor").enabled);
 		Assert.True (Rig.ControlsEnabled);
@@ -237,7 +241,8 @@ public class Jobs {
 		Until (() => Shown ("hint"), 200);
 		Assert.False (Get<Animator> ("LightSwitch").enabled);
 		ClickPadlock ();
-		Play ("S 1", "1", "W 1", "1", "A 1", "1", "W 1", "1", "D 1", "1");
+		DialTheCode ();
+		Play ("1");
 		Assert.False (Shown ("hint"));
 		Assert.True (Get<Animator> ("LightSwitch").enabled);
 	}
@@ -329,7 +334,7 @@ public class Jobs {
 
 	[Fact]
 	public void MaterialFactoryCaches () {
-		var shared = Level.Materials.Get ("Hidden/Post FX/Motion Vectors");
+		var shared = Level.Materials.Get (Level.MotionShader);
 		Assert.Same (Get<MeshRenderer> ("Wheel").material, shared);
 		Assert.Equal ("PostFX - Motion Vectors", shared.name);
 		Assert.Throws<ArgumentException> (() => Level.Materials.Get ("Missing/Shader"));
@@ -337,6 +342,6 @@ public class Jobs {
 		Level.Materials.Dispose ();
 		Play ("1");
 		Assert.True (shared == null);
-		Assert.NotSame (shared, Level.Materials.Get ("Hidden/Post FX/Motion Vectors"));
+		Assert.NotSame (shared, Level.Materials.Get (Level.MotionShader));
 	}
 }
