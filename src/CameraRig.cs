@@ -26,7 +26,7 @@ public class CameraRig : MonoBehaviour {
 	public bool duse;
 	public bool ClickReady;
 	public bool ControlsEnabled;
-	public bool SprintReady;
+	public bool CanHide;
 	public bool IsHiding;
 	public bool stepLR;
 	public AudioClip[] FootstepClips;
@@ -132,13 +132,13 @@ public class CameraRig : MonoBehaviour {
 				}
 			// Once IsHiding is set, this branch holds without the crouch key; this class never
 			// clears IsHiding.
-			if (IsHiding == true && SprintReady == true) {
+			if (IsHiding == true && CanHide == true) {
 				speed = 1f;
 				PlayerBody.transform.position = Vector3.Lerp (PlayerBody.transform.position, new Vector3(PlayerBody.transform.position.x,1.8f,PlayerBody.transform.position.z), Time.deltaTime * 5f);
 				transform.localPosition = Vector3.Lerp (transform.localPosition, new Vector3 (0, 0f, 0), Time.deltaTime * 5f);
 				PlayerBody.GetComponent<CapsuleCollider> ().height = 1f;
 			} else if (Input.GetKey (KeyCode.C) || Input.GetKey (KeyCode.LeftControl)) {
-				if (SprintReady) {
+				if (CanHide) {
 					IsHiding = true;
 				}
 				speed = 1.5f;

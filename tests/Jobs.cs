@@ -73,7 +73,7 @@ public class Jobs {
 		Assert.Equal (1, Rig.speed);
 		Play ("W 100");
 		Assert.False (Rig.IsHiding);
-		Assert.False (Rig.SprintReady);
+		Assert.False (Rig.CanHide);
 	}
 
 	[Fact]
